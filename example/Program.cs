@@ -43,12 +43,9 @@ public static class Program
 
         AudioSource.played.Clear();
         Input.held.UnionWith(keys);
+        Input.down.UnionWith(keys);
         for (int i = 0; i < frames; i++)
-        {
-            if (i == 0)
-                Input.down.UnionWith(keys);
             World.Frame();
-        }
         Input.held.Clear();
         return State();
     }
@@ -70,9 +67,11 @@ public static class Program
             + $" objects={Shown("well")},{Shown("lantern")} sounds={sounds}";
     }
 
-    static T Part<T>(string name) where T : Component => (T)GameObject.Find(name).GetComponent(typeof(T));
+    /// <summary>A part of an active object found by name.</summary>
+    public static T Part<T>(string name) where T : Component => (T)GameObject.Find(name).GetComponent(typeof(T));
 
-    static string Shown(string name) => Part<SpriteRenderer>(name).sprite?.name ?? "-";
+    /// <summary>The name of the sprite an object shows, or - for none.</summary>
+    public static string Shown(string name) => Part<SpriteRenderer>(name).sprite?.name ?? "-";
 
     static string F(float value) => value.ToString("0.00", CultureInfo.InvariantCulture);
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 // The stand-in's world is static, like the engine's, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,11 +10,9 @@ using Xunit;
 /// <summary>Plays the example's scene through its own input lines and looks at what the scripts did.</summary>
 public class GameTests
 {
-    static T Part<T>(string name) where T : Component => (T)GameObject.Find(name).GetComponent(typeof(T));
     static PlayerControls Player => Part<PlayerControls>("player");
     static Vector3 At => Player.transform.position;
     static Transform InfoRoot => GameObject.Find("info_root").transform;
-    static string Shown(string name) => Part<SpriteRenderer>(name).sprite?.name ?? "-";
 
     /// <summary>Adds a value unless it repeats the last one, so a list shows each change once.</summary>
     static void AddChange(List<string> seen, string value)
