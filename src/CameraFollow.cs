@@ -14,9 +14,9 @@ public class CameraFollow : MonoBehaviour
         float xClamped = Mathf.Clamp(target.transform.position.x, limitMin, limitMax);
         transform.position = transform.position with { x = xClamped };
 		
-        // Snapping to multiples of 1/67.5 keeps the camera on whole screen pixels; 67.5 matches
-        // about 720 / (2 × 5.333) pixels per unit at the default scaling.
-        float roundBy = 67.5f;
+        // Snapping to multiples of 1/64 keeps the camera on whole screen pixels; 64 is the 16 pixels
+        // per unit at the default 4× scaling, the density PixelPerfectRendering sizes the view for.
+        float roundBy = 64f;
         float xRounded = Mathf.Round(transform.position.x * roundBy) / roundBy;
         float yRounded = Mathf.Round(transform.position.y * roundBy) / roundBy;
 		transform.position = transform.position with { x = xRounded };

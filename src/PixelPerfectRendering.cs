@@ -10,9 +10,9 @@ public class PixelPerfectRendering : MonoBehaviour
 
     void Awake()
     {
-        // 360 is half of a 720-pixel screen height; with 16 pixels per unit at 4× scaling this
+        // Half the screen height in units; a 720-pixel screen with 16 pixels per unit at 4× scaling
         // gives 360 / 64 = 5.625 units.
-        float num = 360f * (1f / (pixelsPerUnit * scaling));
+        float num = screenHeight / 2f * (1f / (pixelsPerUnit * scaling));
         Camera.main.orthographicSize = num;
     }
 }

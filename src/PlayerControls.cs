@@ -61,7 +61,11 @@ public class PlayerControls : MonoBehaviour
             {
                 isGrounded = true;
                 if (thisState == HeroStates.Jumping)
+                {
                     thisState = HeroStates.Idle;
+                    frameInAnimation = 0;
+                    frameRate = 0.2f;
+                }
             }
         }
     }
@@ -247,6 +251,7 @@ public class PlayerControls : MonoBehaviour
             // In the air there is no drag and no steering; input is dropped until landing.
             rigidbody.drag = 0f;
             inputMovement = 0f;
+            inputJump = false;
         }
         else
         {

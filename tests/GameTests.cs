@@ -119,9 +119,17 @@ public class GameTests
         Assert.Equal(0f, At.y, 3);
         Assert.Equal(HeroStates.Idle, Player.thisState);
 
+        // A jump late in a walk lands slow enough to stand, and goes on with the idle frames.
+        Program.Run("RightArrow 40");
+        Program.Run("- 22");
+        Program.Run("Space");
+        Program.Run("- 80");
+        Assert.Equal(HeroStates.Idle, Player.thisState);
+        Assert.StartsWith("idle", Shown("player"));
+
         // Standing on a box named edgeCollider, the player is never grounded; under another name it is.
         var edge = new GameObject("edgeCollider");
-        edge.transform.position = new Vector3(-2f, -0.6f, 0f);
+        edge.transform.position = new Vector3(At.x, -0.6f, 0f);
         edge.AddComponent<Collider>();
         Program.Run("- 5");
         Program.Run("Space");
@@ -142,7 +150,7 @@ public class GameTests
         float x = Camera.main.transform.position.x;
         Assert.True(At.x > 3f);
         Assert.Equal(At.x, x, 0.0075f);
-        Assert.Equal(System.Math.Round(x * 67.5f), x * 67.5f, 3);
+        Assert.Equal(System.Math.Round(x * 64f), x * 64f, 3);
     }
 
     [Fact]
