@@ -25,11 +25,10 @@ public class InteractionControls : MonoBehaviour
     /// </summary>
     void Update()
     {
-        bool hasControls = true;
         transform.position = target.transform.position;
 		// The label opens only while the player can still act; during the ending it closes even if
 		// still in range.
-		if (open == true && ((PlayerControls)target.GetComponent(typeof(PlayerControls))).hasControls == hasControls)
+		if (open == true && ((PlayerControls)target.GetComponent(typeof(PlayerControls))).hasControls)
 		{
             targetValue = 1f;
 			// Jumps a collapsed label straight to 0.25 so the lerp starts from a visible width

@@ -26,7 +26,6 @@ public class InteractionObject : MonoBehaviour
 
     void Update()
     {
-        bool num = true;
         // lastFrameTime is an absolute time for the next frame; frameTime sets the delay between
         // frames.
         if (Time.time > lastFrameTime)
@@ -37,7 +36,7 @@ public class InteractionObject : MonoBehaviour
                 ((SpriteRenderer)((Component)transform).GetComponent(typeof(SpriteRenderer))).sprite = interactionAnimation[frameInAnimation];
                 // The sound fires only when the frame about to be shown equals playOnFrame, and is
                 // muted once the ending starts.
-                if (playOnFrame == frameInAnimation && playSound.Length > 0 && PlayerControls.playBackgroundSounds == num)
+                if (playOnFrame == frameInAnimation && playSound.Length > 0 && PlayerControls.playBackgroundSounds)
                 {
                     AudioClip audioClip = playSound[UnityEngine.Random.Range(0, playSound.Length)];
                     AudioSource.PlayClipAtPoint(audioClip, transform.position);

@@ -130,12 +130,11 @@ public class PlayerControls : MonoBehaviour
 
     void Update()
     {
-        bool num = true;
         // Reset is blocked while the ending fades in, and allowed again once the continue text is
         // shown.
         if (Input.GetKeyDown(KeyCode.Escape) && endSequence == false)
             Awake();
-        if (hasControls == num)
+        if (hasControls)
         {
             inputMovement = Input.GetAxis("Horizontal");
             // Jump takes precedence over use and doors on the same frame.
@@ -245,7 +244,6 @@ public class PlayerControls : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        bool num = true;
         if (!isGrounded)
         {
             // In the air there is no drag and no steering; input is dropped until landing.
@@ -256,10 +254,10 @@ public class PlayerControls : MonoBehaviour
         else
         {
             rigidbody.drag = 5f;
-            if (hasControls == num)
+            if (hasControls)
             {
                 rigidbody.AddForce(Vector3.right * inputMovement * 30);
-                if (inputJump == num)
+                if (inputJump)
                 {
                     // Jump adds 7.5 to the current vertical speed rather than setting it.
                     float y = rigidbody.velocity.y + 7.5f;
