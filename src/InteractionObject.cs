@@ -33,7 +33,7 @@ public class InteractionObject : MonoBehaviour
             if(interactionAnimation.Length > 0)
             {
                 lastFrameTime = Time.time + frameTime;
-                ((SpriteRenderer)((Component)transform).GetComponent(typeof(SpriteRenderer))).sprite = interactionAnimation[frameInAnimation];
+                ((SpriteRenderer)transform.GetComponent(typeof(SpriteRenderer))).sprite = interactionAnimation[frameInAnimation];
                 // The sound fires only when the frame about to be shown equals playOnFrame, and is
                 // muted once the ending starts.
                 if (playOnFrame == frameInAnimation && playSound.Length > 0 && PlayerControls.playBackgroundSounds)

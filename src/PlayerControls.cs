@@ -57,7 +57,7 @@ public class PlayerControls : MonoBehaviour
             }
             // Contacts within 40° of straight down from a point one unit above the pivot count as
             // ground.
-            if ((double)Vector3.Angle(contacts[i].point - (transform.position + new Vector3(0f, 1f, 0f)), -transform.up) < 40.0)
+            if (Vector3.Angle(contacts[i].point - (transform.position + new Vector3(0f, 1f, 0f)), -transform.up) < 40f)
             {
                 isGrounded = true;
                 if (thisState == HeroStates.Jumping)
@@ -90,23 +90,23 @@ public class PlayerControls : MonoBehaviour
         playBackgroundSounds = true;
 
 		// Puts the inn back to its outside state: enter active, exit hidden.
-		GameObject gameObject = GameObject.Find("inn");
-		((Component)(object)gameObject.transform.Find("enter")).gameObject.SetActive(true);
-		((Component)(object)gameObject.transform.Find("exit")).gameObject.SetActive(false);
-		GameObject gameObject2 = ((Component)((Component)GameObject.Find("Interactions").transform.Find("info_root"))).gameObject;
+		GameObject inn = GameObject.Find("inn");
+		inn.transform.Find("enter").gameObject.SetActive(true);
+		inn.transform.Find("exit").gameObject.SetActive(false);
+		GameObject infoRoot = GameObject.Find("Interactions").transform.Find("info_root").gameObject;
 		num = 0f;
-        vector = gameObject2.transform.localScale with { x = num };
-		gameObject2.transform.localScale = vector;
-		((InteractionControls)((Component)gameObject2.transform.parent).GetComponent(typeof(InteractionControls))).open = false;
+        vector = infoRoot.transform.localScale with { x = num };
+		infoRoot.transform.localScale = vector;
+		((InteractionControls)infoRoot.transform.parent.GetComponent(typeof(InteractionControls))).open = false;
 
 		endSequence = false;
-		GameObject gameObject3 = GameObject.FindWithTag("EndScreen");
-		endScreen_background = ((SpriteRenderer)(object)((Component)(object)gameObject3.transform.Find("background")).GetComponent(typeof(SpriteRenderer)));
-		endScreen_sprite = ((SpriteRenderer)(object)((Component)(object)gameObject3.transform.Find("sprite")).GetComponent(typeof(SpriteRenderer)));
-		endScreen_line0 = ((TextMesh)(object)((Component)(object)gameObject3.transform.Find("line0")).GetComponent(typeof(TextMesh)));
-		endScreen_line1 = ((TextMesh)(object)((Component)(object)gameObject3.transform.Find("line1")).GetComponent(typeof(TextMesh)));
-		endScreen_topic = ((TextMesh)(object)((Component)(object)gameObject3.transform.Find("topic")).GetComponent(typeof(TextMesh)));
-		endScreen_continue = ((TextMesh)(object)((Component)(object)gameObject3.transform.Find("continue")).GetComponent(typeof(TextMesh)));
+		GameObject endScreen = GameObject.FindWithTag("EndScreen");
+		endScreen_background = (SpriteRenderer)endScreen.transform.Find("background").GetComponent(typeof(SpriteRenderer));
+		endScreen_sprite = (SpriteRenderer)endScreen.transform.Find("sprite").GetComponent(typeof(SpriteRenderer));
+		endScreen_line0 = (TextMesh)endScreen.transform.Find("line0").GetComponent(typeof(TextMesh));
+		endScreen_line1 = (TextMesh)endScreen.transform.Find("line1").GetComponent(typeof(TextMesh));
+		endScreen_topic = (TextMesh)endScreen.transform.Find("topic").GetComponent(typeof(TextMesh));
+		endScreen_continue = (TextMesh)endScreen.transform.Find("continue").GetComponent(typeof(TextMesh));
 		// Every end screen part starts fully transparent; End fades them in.
 		num = 0f;
 		Color color = endScreen_background.color with { a = num };
@@ -210,7 +210,7 @@ public class PlayerControls : MonoBehaviour
 		if (thisState == HeroStates.Idle && Time.time > lastFrameTime)
         {
             lastFrameTime = Time.time + frameRate;
-            ((SpriteRenderer)((Component)transform).GetComponent(typeof(SpriteRenderer))).sprite = idleAnimation[frameInAnimation];
+            ((SpriteRenderer)transform.GetComponent(typeof(SpriteRenderer))).sprite = idleAnimation[frameInAnimation];
             ++frameInAnimation;
             if (frameInAnimation > idleAnimation.Length - 1)
                 frameInAnimation = 0;
@@ -224,7 +224,7 @@ public class PlayerControls : MonoBehaviour
                 AudioClip audioClip = playSound[UnityEngine.Random.Range(0, playSound.Length)];
                 AudioSource.PlayClipAtPoint(audioClip, transform.position);
             }
-            ((SpriteRenderer)((Component)transform).GetComponent(typeof(SpriteRenderer))).sprite = walkAnimation[frameInAnimation];
+            ((SpriteRenderer)transform.GetComponent(typeof(SpriteRenderer))).sprite = walkAnimation[frameInAnimation];
             ++frameInAnimation;
             if (frameInAnimation > walkAnimation.Length - 1)
                 frameInAnimation = 0;
@@ -233,7 +233,7 @@ public class PlayerControls : MonoBehaviour
         if (thisState == HeroStates.Using && Time.time > lastFrameTime && frameInAnimation < useAnimation.Length)
         {
             lastFrameTime = Time.time + frameRate;
-            ((SpriteRenderer)((Component)transform).GetComponent(typeof(SpriteRenderer))).sprite = useAnimation[frameInAnimation];
+            ((SpriteRenderer)transform.GetComponent(typeof(SpriteRenderer))).sprite = useAnimation[frameInAnimation];
 			++frameInAnimation;
         }
     }
