@@ -15,9 +15,7 @@ public class InteractionControls : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        float num = 0f;
-        Vector3 vector = infoRoot.transform.localScale with { x = num };
-        infoRoot.transform.localScale = vector;
+        infoRoot.transform.localScale = infoRoot.transform.localScale with { x = 0f };
     }
 	
     /// <summary>
@@ -35,9 +33,7 @@ public class InteractionControls : MonoBehaviour
 			// instead of crawling up from zero.
 			if (infoRoot.transform.localScale.x < 0.25f)
 			{
-				float num = 0.25f;
-				Vector3 vector = infoRoot.transform.localScale with { x = num };
-				infoRoot.transform.localScale = vector;
+				infoRoot.transform.localScale = infoRoot.transform.localScale with { x = 0.25f };
 			}
 		}
 		else
@@ -47,20 +43,16 @@ public class InteractionControls : MonoBehaviour
 			// lingering at a tiny width.
 			if (infoRoot.transform.localScale.x < 0.25f)
 			{
-				float num2 = 0f;
-				Vector3 vector2 = infoRoot.transform.localScale with { x = num2 };
-				infoRoot.transform.localScale = vector2;
+				infoRoot.transform.localScale = infoRoot.transform.localScale with { x = 0f };
 			}
 		}
         // 25 × deltaTime is the lerp fraction per frame; at 60 fps that is about 0.42, so the
         // label settles within a handful of frames.
-        float num3 = Mathf.Lerp(infoRoot.transform.localScale.x, targetValue, 25f * Time.deltaTime);
-        Vector3 vector3 = infoRoot.transform.localScale with { x = num3 };
-		infoRoot.transform.localScale = vector3;
+        float width = Mathf.Lerp(infoRoot.transform.localScale.x, targetValue, 25f * Time.deltaTime);
+		infoRoot.transform.localScale = infoRoot.transform.localScale with { x = width };
         // The label rises to half of targetValue, so it sits 0.5 above its parent when open.
-        float num4 = Mathf.Lerp(infoRoot.transform.localPosition.y, targetValue / 2f, 25f * Time.deltaTime);
-        Vector3 vector4 = infoRoot.transform.localPosition with { y = num4 };
-		infoRoot.transform.localPosition = vector4;
+        float y = Mathf.Lerp(infoRoot.transform.localPosition.y, targetValue / 2f, 25f * Time.deltaTime);
+		infoRoot.transform.localPosition = infoRoot.transform.localPosition with { y = y };
 	}
 	
     /// <summary>
